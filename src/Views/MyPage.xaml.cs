@@ -105,7 +105,7 @@ namespace evneno.Views
                 var result = await responseFromServer.Content.ReadAsStringAsync();
                 var response = JsonConvert.DeserializeObject<ResponseItem>(result);
 
-                if (response.sta == "200")
+                if (response.Status == "200")
                 {
                     m_ValidateCode = response.code;
                     await DisplayAlert("提示", "验证码发送成功！", "确定");
@@ -144,9 +144,9 @@ namespace evneno.Views
             }
         }
 
-        async void ViewCell_Tapped(System.Object sender, Xamarin.Forms.TappedEventArgs e)
+        async void ViewCell_Tapped(System.Object sender, System.EventArgs e)
         {
-            switch (e.Parameter)
+            switch ((e as Xamarin.Forms.TappedEventArgs)?.Parameter)
             {
                 case "我的工单":
                     await Navigation.PushAsync(new LocalWebPage("myorder.html"));

@@ -47,9 +47,9 @@ namespace evneno.Views
         /// Dispatches on e.Parameter, the row's Name passed by the gesture recognizer; a null
         /// parameter or a name with no case does nothing, as there is no default.
         /// </summary>
-        async void ViewCell_Tapped(object sender, TappedEventArgs e)
+        async void ViewCell_Tapped(object sender, EventArgs e)
         {
-            object s = e.Parameter;
+            object s = (e as TappedEventArgs)?.Parameter;
             if (s != null)
             {
                 switch (s)
