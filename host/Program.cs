@@ -12,6 +12,7 @@ namespace evneno.Host
         public static App Start()
         {
             PhonePlatform.Init();
+            DependencyService.Register<IBaseUrl, BaseUrl>();
             App app = new App();
             PhonePlatform.LoadApplication(app);
             return app;
