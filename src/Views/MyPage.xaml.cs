@@ -99,7 +99,7 @@ namespace evneno.Views
                 m_ValidateTime = DateTime.Now;
                 m_Phone = phone;
 
-                string url = $"https://www.sms-service.example/weixin/sendcode.php?tel={Uri.EscapeDataString(m_Phone)}";
+                string url = $"{Environment.GetEnvironmentVariable("SMS_SERVICE_URL") ?? "https://www.sms-service.example"}/weixin/sendcode.php?tel={Uri.EscapeDataString(m_Phone)}";
                 var responseFromServer = await client.GetAsync(url);
 
                 var result = await responseFromServer.Content.ReadAsStringAsync();
