@@ -106,6 +106,7 @@ namespace evneno.Tests
         {
             SecureStorageViewModel.Single.SecuredValue = "13800000000";
 
+            Assert.True(new MyPage().FindByName<StackLayout>("slProfile").IsVisible);
             Assert.Equal("https://power.example/page?identity_phone=13800000000", Url(new WebPage("https://power.example/page")));
         }
 
