@@ -98,6 +98,7 @@ namespace evneno.Views
 
                 m_ValidateTime = DateTime.Now;
                 m_Phone = phone;
+                m_ValidateCode = string.Empty;
 
                 string url = $"{Environment.GetEnvironmentVariable("SMS_SERVICE_URL") ?? "https://www.sms-service.example"}/weixin/sendcode.php?tel={Uri.EscapeDataString(m_Phone)}";
                 var responseFromServer = await client.GetAsync(url);
@@ -141,6 +142,7 @@ namespace evneno.Views
             }
             catch (Exception)
             {
+                await DisplayAlert("提示", "验证码发送失败，请稍后重试！", "确定");
             }
         }
 

@@ -1,3 +1,4 @@
+using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using evneno.ViewModels;
@@ -24,11 +25,11 @@ namespace evneno.Views
             {
                 if (url.Contains("?"))
                 {
-                    url = url + "&identity_phone=" + ssr.SecuredValue;
+                    url = url + "&identity_phone=" + Uri.EscapeDataString(ssr.SecuredValue);
                 }
                 else
                 {
-                    url = url + "?identity_phone=" + ssr.SecuredValue;
+                    url = url + "?identity_phone=" + Uri.EscapeDataString(ssr.SecuredValue);
                 }
             }
 
