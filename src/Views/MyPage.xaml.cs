@@ -81,15 +81,15 @@ namespace evneno.Views
             try
             {
                 string phone = txtTel.Text;
-                double remaingSecond = (DateTime.Now - m_ValidateTime).TotalSeconds;
-                var height = btnValidateCode.Text;
+                double elapsedSeconds = (DateTime.Now - m_ValidateTime).TotalSeconds;
+                var buttonText = btnValidateCode.Text;
                 if (string.IsNullOrEmpty(phone))
                 {
                     await DisplayAlert("提示", "手机号不正确！", "确定");
                     return;
                 }
 
-                if (height != "获取验证码" && remaingSecond < 120)
+                if (buttonText != "获取验证码" && elapsedSeconds < 120)
                 {
                     //按钮按下的效果
                     await Task.Delay(100);
