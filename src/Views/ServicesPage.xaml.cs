@@ -49,10 +49,10 @@ namespace evneno.Views
         /// </summary>
         async void ViewCell_Tapped(object sender, EventArgs e)
         {
-            object s = (e as TappedEventArgs)?.Parameter;
-            if (s != null)
+            object parameter = (e as TappedEventArgs)?.Parameter;
+            if (parameter != null)
             {
-                switch (s)
+                switch (parameter)
                 {
                   
                     case "定位经理":
@@ -130,7 +130,7 @@ namespace evneno.Views
                 }
             }
             catch
-            {;
+            {
                 // Unable to get location
             }
 
